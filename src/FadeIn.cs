@@ -1,0 +1,41 @@
+using UnityEngine;
+using System.Collections;
+
+public class FadeIn : MonoBehaviour {
+	
+	public bool playOnAwake = true;
+	public float addAlpha = 0.007f;
+	
+	private FadeIn.Callback callback;
+	
+	void Start () {
+		if(playOnAwake) Play();
+	}
+
+	public delegate void Callback();
+	
+	public void Play () {
+		StartCoroutine(PlayProc());
+	}
+	
+	IEnumerator PlayProc() {
+		tk2dSprite sprite = GetComponent<tk2dSprite>();
+		
+		float alpha = 0;
+		while(alpha < 1) {
+			Color new_color = sprite.color;
+			new_color.a = alpha;
+			sprite.color = new_color;
+
+			yield return null;
+			
+			alpha += addAlpha;
+		}
+		if(callback != null) callback();
+	}
+	
+	public void SetCallback (FadeIn.Callback call) {
+		callback = call;
+	}
+	
+}
