@@ -35,11 +35,11 @@ public class KpButton : MonoBehaviour {
 	
 	void OnButtonClick(tk2dUIItem clicked_item)	{
 		if (is_back_button)	{
-			string prev = KpButton.prev_scene_name;
-			KpButton.prev_scene_name = Application.loadedLevelName;
+			string prev = KpLevelLoader.prev_scene_name;
+			KpLevelLoader.prev_scene_name = Application.loadedLevelName;
 			Application.LoadLevel(prev);
 		} else if (link_scene_name.Length > 0) {
-			KpButton.prev_scene_name = Application.loadedLevelName;
+			KpLevelLoader.prev_scene_name = Application.loadedLevelName;
 			Application.LoadLevel(link_scene_name);
 		} else if (close_button_window != null) {
 			close_button_window.SetActive(false);
