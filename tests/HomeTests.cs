@@ -109,7 +109,7 @@ public class HomeTests
 	}
 
 	[Fact]
-	public void NavigationLandsBackHome()
+	public void NavigationAndBag()
 	{
 		Home();
 		Host.Click("map");
@@ -119,6 +119,14 @@ public class HomeTests
 		Assert.Equal("ShopScene", Application.loadedLevelName);
 		Host.Click("close");
 		Assert.Equal("AgitScene", Application.loadedLevelName);
+		KpDB.Write(Hp(1), 1);
+		Host.Click("bag");
+		Host.Click("sell");
+		Host.Click("bag_ask_ok");
+		Assert.Equal("1,050", T("gold"));
+		Host.Click("use");
+		Host.Click("bag_ask_ok");
+		Assert.Equal("31/40", T("hp"));
 	}
 
 	[Fact]

@@ -17,7 +17,10 @@ public class ItemTests
 		KpDB.Write("mon1_1_curr_hp", hp);
 		Host.Load(scene);
 		for (int i = 0; i < 20 && !Host.Click("bag"); i++)
+		{
+			Host.Click("msg_ok");
 			Host.Wait(1);
+		}
 	}
 
 	[Fact]
