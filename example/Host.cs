@@ -62,7 +62,7 @@ public static class Host
 		Frame();
 	}
 
-	// each active object's text, sprite and button, by object name
+	// each active object's text, sprite and button (with its label), by object name
 	public static string Look()
 	{
 		var sb = new StringBuilder("-- " + Application.loadedLevelName + "\n");
@@ -73,6 +73,8 @@ public static class Host
 			bool button = go.GetComponent<tk2dUIItem>() != null;
 			bool shown = sprite != null && go.GetComponent<Renderer>().enabled;
 			if (text == null && !shown && !button) continue;
+			if (go.name == "label" && go.transform.parent.GetComponent<tk2dUIItem>() != null) continue;
+			if (button && text == null) text = go.GetComponentsInChildren<tk2dTextMesh>().FirstOrDefault(t => t.name == "label");
 			sb.Append(go.name);
 			if (button) sb.Append(" <button>");
 			if (shown) sb.Append(" [" + sprite.sprite_name + "]");

@@ -72,6 +72,12 @@ public static partial class Prefabs
 	public static KpMessageBox QuitBox()
 	{
 		var box = Ui.MessageBox("quit", null, true);
+		var more = Make.Add<KpMoreAd>("more_games", box.gameObject);
+		more.appName = Make.Text("more_ad_name", more.gameObject);
+		more.appDesc = Make.Text("more_ad_desc", more.gameObject);
+		more.appImage = Make.Sprite("more_ad_image", more.gameObject, "", 1, 1);
+		more.button = Make.Button("more_ad", more.gameObject, null, 3, 1);
+		more.appInformations = new[] { new KpMoreAd.AppInfo { appNameLocalizationID = "MORE_APP_NAME", descLocalizationID = "MORE_APP_DESC", marketUrl = "market://details?id=com.kp.moregames", appImageSpriteName = "more_app" } };
 		Make.Prefab(box.gameObject);
 		return box;
 	}

@@ -5,7 +5,12 @@ public static class MapScene
 	public static void Build()
 	{
 		Make.Common();
-		GameObject.FindWithTag("MainCamera").AddComponent<MovingCamera>();
+		GameObject cam = GameObject.FindWithTag("MainCamera");
+		cam.AddComponent<MovingCamera>();
+		Make.Sprite("sky", null, "sky", 10, 6).gameObject.AddComponent<CameraFollow>().followObj = cam;
+		var cloud = Make.Sprite("cloud", null, "cloud", 2, 1).gameObject.AddComponent<Cloud>();
+		cloud.speed = 0.01f;
+		cloud.gameObject.AddComponent<SimpleMove>();
 		Ui.InfoBar();
 		Ui.NaviBar(Prefabs.Bag());
 		var c = Make.Add<MapSceneController>("map");
@@ -23,6 +28,7 @@ public static class MapScene
 		box.ok_button.GetComponentsInChildren<tk2dTextMesh>(true)[0].text = "Enter";
 		c.best_score_text = Make.Text("best_score", box.gameObject);
 		c.image_dungeon = Make.Sprite("dungeon_image", box.gameObject, "dungeon1", 2, 1);
+		c.image_dungeon.gameObject.AddComponent<ScaleAnim>();
 		c.dungeon_enter_box_close_button = Make.Button("close", box.gameObject, "Close", 1, 0.5f);
 		c.yn_box = Ui.MessageBox("yn_box", root, true);
 		c.ok_box = Ui.MessageBox("ok_box", root);
