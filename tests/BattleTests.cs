@@ -142,7 +142,7 @@ public class BattleTests
 		Host.Load("SkillTestScene");
 		Host.Frame();
 		string look = Host.Look();
-		Assert.Contains("label: Skill8", look);
+		Assert.Contains("<button>: Skill8", look);
 		Assert.DoesNotContain("Skill9", look);
 		Host.Click("skill(Clone)", 2);
 		Assert.NotNull(Host.Find("Skill2(Clone)"));
