@@ -62,7 +62,7 @@ public static class Host
 		Frame();
 	}
 
-	// each active object's text, sprite and button (with its label), by object name
+	// each active object's text, sprite (with its alpha when see-through and its place when off the origin), button (with its label) and the camera's place, by object name
 	public static string Look()
 	{
 		var sb = new StringBuilder("-- " + Application.loadedLevelName + "\n");
@@ -71,13 +71,17 @@ public static class Host
 			var text = go.GetComponent<tk2dTextMesh>();
 			var sprite = go.GetComponent<tk2dBaseSprite>();
 			bool button = go.GetComponent<tk2dUIItem>() != null;
-			bool shown = sprite != null && go.GetComponent<Renderer>().enabled;
-			if (text == null && !shown && !button) continue;
+			bool shown = sprite != null && go.GetComponent<Renderer>().enabled && sprite.color.a > 0;
+			Vector3 pos = go.transform.position;
+			bool placed = (shown || go.GetComponent<Camera>() != null) && (pos.x != 0 || pos.y != 0);
+			if (text == null && !shown && !button && !placed) continue;
 			if (go.name == "label" && go.transform.parent.GetComponent<tk2dUIItem>() != null) continue;
 			if (button && text == null) text = go.GetComponentsInChildren<tk2dTextMesh>().FirstOrDefault(t => t.name == "label");
 			sb.Append(go.name);
 			if (button) sb.Append(" <button>");
 			if (shown) sb.Append(" [" + sprite.sprite_name + "]");
+			if (shown && sprite.color.a < 1) sb.Append(" alpha " + sprite.color.a.ToString("0.00", CultureInfo.InvariantCulture));
+			if (placed) sb.Append(string.Format(CultureInfo.InvariantCulture, " at ({0:0.00}, {1:0.00})", pos.x, pos.y));
 			if (text != null) sb.Append(": " + (text.text ?? "").Replace("\n", " / "));
 			sb.Append('\n');
 		}

@@ -77,7 +77,9 @@ public static partial class Prefabs
 		more.appDesc = Make.Text("more_ad_desc", more.gameObject);
 		more.appImage = Make.Sprite("more_ad_image", more.gameObject, "", 1, 1);
 		more.button = Make.Button("more_ad", more.gameObject, null, 3, 1);
-		more.appInformations = new[] { new KpMoreAd.AppInfo { appNameLocalizationID = "MORE_APP_NAME", descLocalizationID = "MORE_APP_DESC", marketUrl = "market://details?id=com.kp.moregames", appImageSpriteName = "more_app" } };
+		more.appInformations = new[] {
+			new KpMoreAd.AppInfo { appNameLocalizationID = "MORE_APP_NAME", descLocalizationID = "MORE_APP_DESC", marketUrl = "market://details?id=com.kp.moregames", appImageSpriteName = "more_app" },
+			new KpMoreAd.AppInfo { appNameLocalizationID = "MORE_APP_2_NAME", descLocalizationID = "MORE_APP_2_DESC", marketUrl = "market://details?id=com.kp.petfarm", appImageSpriteName = "more_app_2" } };
 		Make.Prefab(box.gameObject);
 		return box;
 	}

@@ -31,6 +31,9 @@ public class FadeIn : MonoBehaviour {
 			
 			alpha += addAlpha;
 		}
+		Color full_color = sprite.color;
+		full_color.a = 1;
+		sprite.color = full_color;
 		if(callback != null) callback();
 	}
 	

@@ -28,6 +28,10 @@ public class SimpleFadeIn : MonoBehaviour {
 			alpha += del_alpha;
 		}
 		
+		Color color = sprite.color;
+		color.a = 1f;
+		sprite.color = color;
+		
 		if (on_play_done != null) {
 			on_play_done();
 		}

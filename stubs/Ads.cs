@@ -20,7 +20,11 @@ public class AdmobAd
 
 	public void LoadBannerAd(BannerAdType type, AdLayout layout) { Console.WriteLine("(ad) banner loaded: " + type + " " + layout); }
 	public void ShowBannerAd() { Console.WriteLine("(ad) banner shown"); }
-	public void LoadInterstitialAd(bool show_on_load) { AdmobAdListener.isInterstitialAdReady = true; }
+	public void LoadInterstitialAd(bool show_on_load)
+	{
+		Console.WriteLine("(ad) interstitial loaded");
+		AdmobAdListener.isInterstitialAdReady = true;
+	}
 	public void ShowInterstitialAd()
 	{
 		Console.WriteLine("(ad) interstitial shown");

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -25,5 +26,7 @@ public static class Play
 		DungeonBattleController.boss_kill_count_for_quest_3 = 0;
 		DungeonBattleController.monster_change_count_for_quest_4 = 0;
 		KpLevelLoader.prev_scene_name = "ShopScene";
+		AdmobAdListener.isInterstitialAdReady = false;
+		typeof(KpSkippableInterstitialAd).GetField("_tryCount", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
 	}
 }

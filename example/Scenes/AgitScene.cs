@@ -4,7 +4,7 @@ public static class AgitScene
 {
 	public static void Build()
 	{
-		Make.Common();
+		Make.Common("agit_bgm");
 		Ui.InfoBar();
 		Ui.NaviBar(Prefabs.Bag());
 		var c = Make.Add<PetAgitController>("agit");

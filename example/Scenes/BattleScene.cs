@@ -4,7 +4,7 @@ public static class BattleScene
 {
 	public static void Build()
 	{
-		Make.Common("battle", "boss", "boss_alert", "win_bgm", "lose_bgm");
+		Make.Common(null, "battle", "boss", "boss_alert", "win_bgm", "lose_bgm");
 		var c = Make.Add<DungeonBattleController>("battle");
 		c.level_loader = Make.Add<KpLevelLoader>("level_loader");
 		c.level_loader.loading_indicator = Make.Text("loading", c.level_loader.gameObject, "Loading...").gameObject;

@@ -4,12 +4,12 @@ public static class MapScene
 {
 	public static void Build()
 	{
-		Make.Common();
+		Make.Common("map_bgm");
 		GameObject cam = GameObject.FindWithTag("MainCamera");
 		cam.AddComponent<MovingCamera>();
 		Make.Sprite("sky", null, "sky", 10, 6).gameObject.AddComponent<CameraFollow>().followObj = cam;
 		var cloud = Make.Sprite("cloud", null, "cloud", 2, 1).gameObject.AddComponent<Cloud>();
-		cloud.speed = 0.01f;
+		cloud.speed = 0.1f;
 		cloud.gameObject.AddComponent<SimpleMove>();
 		Ui.InfoBar();
 		Ui.NaviBar(Prefabs.Bag());

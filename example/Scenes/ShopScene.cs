@@ -4,7 +4,7 @@ public static class ShopScene
 {
 	public static void Build()
 	{
-		Make.Common("cash");
+		Make.Common("shop_bgm", "cash");
 		var c = Make.Add<ShopSceneController>("shop");
 		GameObject root = c.gameObject;
 		c.global_info_bar = Ui.InfoBar();

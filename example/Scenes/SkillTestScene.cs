@@ -4,7 +4,7 @@ public static class SkillTestScene
 {
 	public static void Build()
 	{
-		Make.Common();
+		Make.Common("test_bgm");
 		var c = Make.Add<SkillTestSceneController>("skill_test");
 		c.load_from_resource = true;
 		c.button_container = Make.Obj("skill_buttons", null, -2.4f, 3);

@@ -2,7 +2,7 @@ public static class TestScene
 {
 	public static void Build()
 	{
-		Make.Common();
+		Make.Common("test_bgm");
 		Make.Add<TestController>("test");
 	}
 }
