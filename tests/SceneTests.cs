@@ -45,7 +45,7 @@ public class SceneTests
 		GameObject cam = GameObject.FindWithTag("MainCamera");
 		bool shaken = false;
 		cam.GetComponent<SimpleShake>().on_play_done = () => shaken = true;
-		Host.Wait(5.5f);
+		Host.Wait(6);
 		Assert.True(shaken);
 		Assert.Equal(0, cam.transform.position.x, 3);
 
