@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -68,11 +69,11 @@ public class SceneTests
 		Assert.Null(Host.Find("skill_damage(Clone)"));
 
 		pet.GetComponent<PlayerMotionController>().PlayLose();
-		Host.Frame();
 		Assert.False(pet.GetComponent<Renderer>().enabled);
+		Host.Wait(0.1f);
+		Assert.True(pet.GetComponent<Renderer>().enabled);
 		Host.Wait(1);
 		Assert.False(pet.activeSelf);
-		Assert.True(pet.GetComponent<Renderer>().enabled);
 	}
 
 	[Fact]
@@ -121,14 +122,14 @@ public class SceneTests
 	{
 		Play.Begin(3);
 		Host.Load("AgitScene");
-		var names = new System.Collections.Generic.HashSet<string>();
+		var names = new HashSet<string>();
 		for (int i = 0; i < 8; i++)
 		{
 			Host.Key(KeyCode.Escape);
 			names.Add(Host.Find("more_ad_name").GetComponent<tk2dTextMesh>().text);
 			Host.Click("quit_no");
 		}
-		Assert.Equal(new[] { Language.Get("MORE_APP_NAME"), Language.Get("MORE_APP_2_NAME") }, new System.Collections.Generic.SortedSet<string>(names));
+		Assert.Equal(new[] { Language.Get("MORE_APP_NAME"), Language.Get("MORE_APP_2_NAME") }, new SortedSet<string>(names));
 		Host.Key(KeyCode.Escape);
 		string url = Host.Find("more_ad_name").GetComponent<tk2dTextMesh>().text == Language.Get("MORE_APP_NAME") ? "com.kp.moregames" : "com.kp.petfarm";
 		Assert.Contains("open market://details?id=" + url, Printed(() => Host.Click("more_ad")));
