@@ -97,11 +97,18 @@ public static class Host
 		{
 			case "look": Console.Write(Look()); break;
 			case "click":
-				if (w.Length < 2 || !Click(w[1], w.Length > 2 ? int.Parse(w[2]) : 1)) Console.WriteLine("no button " + (w.Length > 1 ? w[1] : ""));
+				int n = 1;
+				if (w.Length > 2 && !int.TryParse(w[2], out n)) goto default;
+				if (w.Length < 2 || !Click(w[1], n)) Console.WriteLine("no button " + (w.Length > 1 ? w[1] : ""));
 				break;
 			case "key": Key(KeyCode.Escape); break;
-			case "swipe": Swipe(float.Parse(w[1], CultureInfo.InvariantCulture)); break;
-			case "wait": Wait(w.Length > 1 ? float.Parse(w[1], CultureInfo.InvariantCulture) : 1); break;
+			case "swipe":
+				if (w.Length < 2 || !float.TryParse(w[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float dx)) goto default;
+				Swipe(dx); break;
+			case "wait":
+				float seconds = 1;
+				if (w.Length > 1 && !float.TryParse(w[1], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds)) goto default;
+				Wait(seconds); break;
 			default: Console.WriteLine("commands: look, click NAME [N], key escape, swipe DX, wait SECONDS"); break;
 		}
 		return !Application.quit;

@@ -78,10 +78,10 @@ public class AliveBattlePetBox : MonoBehaviour
 		for (int i = 0; i < GameInfo.MAX_PET_SLOT_COUNT; ++i)
 		{
 			int mon_id = GameDB.ReadFromPetBox(i + 1);
-			if (mon_id > 0)
+			if (mon_id > 0 && mon_id != GameDB.PetId)
 			{
 				//monster alive?
-				int hp = KpDB.ReadInt("mon" + mon_id + "_1_curr_hp", 0);
+				int hp = KpDB.ReadInt("mon" + mon_id + "_1_curr_hp", 1);
 				if (hp > 0)
 				{
 					++count;

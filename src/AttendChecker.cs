@@ -115,6 +115,7 @@ public class AttendChecker : MonoBehaviour
 			print("Send today game data to GA....");
 			
 			string curr_gold_region = string.Empty;
+			string curr_gem_region = string.Empty;
 			
 			if (GameDB.gold >= 50000)
 			{
@@ -143,31 +144,31 @@ public class AttendChecker : MonoBehaviour
 
 			if (GameDB.gem >= 100)
 			{
-				curr_gold_region = "100";
+				curr_gem_region = "100";
 			}
 			else if (GameDB.gem >= 50)
 			{
-				curr_gold_region = "500";
+				curr_gem_region = "50";
 			}
 			else if (GameDB.gem >= 30)
 			{
-				curr_gold_region = "30";
+				curr_gem_region = "30";
 			}
 			else if (GameDB.gem >= 20)
 			{
-				curr_gold_region = "20";
+				curr_gem_region = "20";
 			}
 			else if (GameDB.gem >= 10)
 			{
-				curr_gold_region = "10";
+				curr_gem_region = "10";
 			}
 			else if (GameDB.gem >= 5)
 			{
-				curr_gold_region = "5";
+				curr_gem_region = "5";
 			}
 			else
 			{
-				curr_gold_region = "0";
+				curr_gem_region = "0";
 			}
 		}
 	}

@@ -12,7 +12,7 @@ public class Cloud : MonoBehaviour {
 
 	void Update () {
 
-		if(GetComponent<Renderer>().bounds.min.x < end) transform.Translate(Vector3.right*speed);
+		if(GetComponent<Renderer>().bounds.min.x < end) transform.Translate(Vector3.right*speed*Time.deltaTime);
 		else  {
 			float x = start - widht;
 			float y = transform.position.y;

@@ -416,6 +416,11 @@ public class DungeonBattleController : MonoBehaviour
 		else
 			defender.curr_hp += skill.current_apply_hp;
 
+		if(skill.current_apply_mp > 0)
+			attacker.curr_mp += skill.current_apply_mp;
+		else
+			defender.curr_mp += skill.current_apply_mp;
+
 		RefreshPlayersStatBar();
 
 		if(defender.curr_hp <= 0)
@@ -1020,6 +1025,8 @@ public class DungeonBattleController : MonoBehaviour
 			
 			Destroy(gift.gameObject);
 		}
+		else
+			OnGiftBoxNoButtonClick();
 	}
 	
 	private void ShowUnityAd()

@@ -21,7 +21,6 @@ public class SkillTestSceneController : MonoBehaviour {
 	}
 
 	void LoadByTag () {
-		buttons = new tk2dUIItem[total_skill_count];
 
 		int h_seq = 0;
 		int v_seq = 0;
@@ -29,6 +28,7 @@ public class SkillTestSceneController : MonoBehaviour {
 		float height = KpHelper.GetAnyHeight(basic_button.gameObject);
 		
 		test_skill_objs = GameObject.FindGameObjectsWithTag("SKILL");
+		buttons = new tk2dUIItem[test_skill_objs.Length];
 
 
 		

@@ -1,5 +1,5 @@
 // Stand-ins for the AdMob plugin (AdmobAd, AdmobAdListener) and Unity Ads (UnityEngine.Advertisements): not those services.
-// They show no ad: they print what would be shown. An interstitial is ready once loaded, until shown; a rewarded video reports Finished.
+// They show no ad: they print what would be shown. An interstitial is ready once loaded, until shown; a rewarded video reports Finished, or the result a test sets.
 using System;
 using UnityEngine;
 
@@ -43,10 +43,12 @@ namespace UnityEngine.Advertisements
 
 	public static class Advertisement
 	{
+		public static ShowResult result = ShowResult.Finished;
+
 		public static void Show(string zone_id, ShowOptions options)
 		{
 			Console.WriteLine("(ad) video shown: " + zone_id);
-			if (options != null && options.resultCallback != null) options.resultCallback(ShowResult.Finished);
+			if (options != null && options.resultCallback != null) options.resultCallback(result);
 		}
 	}
 }

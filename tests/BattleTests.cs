@@ -53,7 +53,6 @@ public class BattleTests
 		GameDB.WriteToPetBox(1, 1);
 		GameDB.WriteToPetBox(2, 2);
 		Monster.GetMonster(1).curr_hp = 1;
-		Monster.GetMonster(2);
 		Host.Load("BattleScene");
 		Host.Wait(5);
 		Assert.False(Fight());
@@ -65,6 +64,43 @@ public class BattleTests
 		Assert.Equal(2, GameDB.PetId);
 		Assert.Equal(1, DungeonBattleController.monster_change_count_for_quest_4);
 		Assert.Contains("player_name: Lv1. Aquabit", Host.Look());
+		Host.Wait(4);
+		Assert.True(Host.Click("change"));
+		Assert.Null(Host.Find("pet_change"));
+	}
+
+	[Fact]
+	public void DrainSkillLowersTheDefendersMp()
+	{
+		Play.Begin(2);
+		GameDB.WriteToPetBox(1, 3);
+		GameDB.PetId = 3;
+		Host.Load("BattleScene");
+		Host.Wait(5);
+		Monster enemy = Host.Find("Monster21001(Clone)").GetComponent<Monster>();
+		for (int i = 0; i < 5 && Host.Find("skill_4") == null; i++)
+		{
+			Host.Click("msg_ok");
+			Host.Wait(1);
+		}
+		int mp = enemy.curr_mp;
+		Assert.True(Host.Click("skill_4"));
+		Host.Wait(1.2f);
+		Assert.True(enemy.curr_mp < mp);
+	}
+
+	[Fact]
+	public void SkippedGiftAdEndsTheFindWithoutTheGift()
+	{
+		Play.Begin(7);
+		GameDB.WriteToPetBox(1, 1);
+		Host.Load("BattleScene");
+		Host.Wait(5);
+		UnityEngine.Advertisements.Advertisement.result = UnityEngine.Advertisements.ShowResult.Skipped;
+		Assert.True(Host.Click("reward_gift"));
+		Assert.True(Host.Click("gift_ok"));
+		Assert.NotNull(Host.Find("continue"));
+		Assert.Equal(0, GameDB.gold);
 	}
 
 	[Fact]

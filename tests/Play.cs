@@ -27,6 +27,7 @@ public static class Play
 		DungeonBattleController.monster_change_count_for_quest_4 = 0;
 		KpLevelLoader.prev_scene_name = "ShopScene";
 		AdmobAdListener.isInterstitialAdReady = false;
+		UnityEngine.Advertisements.Advertisement.result = UnityEngine.Advertisements.ShowResult.Finished;
 		typeof(KpSkippableInterstitialAd).GetField("_tryCount", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
 	}
 }

@@ -90,12 +90,13 @@ public class SceneTests
 		Assert.Equal(cam.GetComponent<MovingCamera>().endX, cam.transform.position.x, 3);
 		Host.Swipe(5000);
 		Assert.Equal(0, cam.transform.position.x, 3);
+		Assert.Contains("commands:", Printed(() => Host.Run("swipe")));
 
 		Transform cloud = Host.Find("cloud").transform;
 		float x = cloud.position.x;
 		Host.Wait(0.5f);
 		Assert.True(cloud.position.x > x);
-		Host.Wait(3);
+		Host.Wait(12);
 		Assert.True(cloud.position.x < cloud.GetComponent<Cloud>().start);
 	}
 

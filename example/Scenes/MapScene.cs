@@ -9,7 +9,6 @@ public static class MapScene
 		cam.AddComponent<MovingCamera>();
 		Make.Sprite("sky", null, "sky", 10, 6).gameObject.AddComponent<CameraFollow>().followObj = cam;
 		var cloud = Make.Sprite("cloud", null, "cloud", 2, 1).gameObject.AddComponent<Cloud>();
-		cloud.speed = 0.1f;
 		cloud.gameObject.AddComponent<SimpleMove>();
 		Ui.InfoBar();
 		Ui.NaviBar(Prefabs.Bag());
