@@ -100,7 +100,7 @@ public class BattleTests
 		Assert.True(Host.Click("reward_gift"));
 		Assert.True(Host.Click("gift_ok"));
 		Assert.NotNull(Host.Find("continue"));
-		Assert.Equal(0, GameDB.gold);
+		Assert.Equal(0, Item.GetItem(7).remain_count);
 	}
 
 	[Fact]
