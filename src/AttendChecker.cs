@@ -108,9 +108,9 @@ public class AttendChecker : MonoBehaviour
 			//게임 접속날짜라고 보는게 맞다.. 왜냐
 			//데이터를 보내는 시점이 DB에 기록하고 나서 호출해야 하기 때문에
 
-			int ad = KpDB.ReadInt("game_active_day_count", 0);
-			ad++;
-			KpDB.Write("game_active_day_count", ad);
+			int active_day_count = KpDB.ReadInt("game_active_day_count", 0);
+			active_day_count++;
+			KpDB.Write("game_active_day_count", active_day_count);
 
 			print("Send today game data to GA....");
 			

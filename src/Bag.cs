@@ -262,18 +262,18 @@ public class Bag : MonoBehaviour
 		}
 		else
 		{
-			string a_msg = string.Empty;
+			string msg;
 			
 			if (Language.CurrentLanguage() == LanguageCode.KO)
 			{
-				a_msg = a_msg + "'" + monster.monster_name + "'" + KpExtendedMethod.Tr("ARE_YOU_SURE_USE_TO_THIS_MONSTER");
+				msg = "'" + monster.monster_name + "'" + KpExtendedMethod.Tr("ARE_YOU_SURE_USE_TO_THIS_MONSTER");
 			}
 			else
 			{
-				a_msg = a_msg + KpExtendedMethod.Tr("ARE_YOU_SURE_USE_TO_THIS_MONSTER") + " '" + monster.monster_name + "'?";
+				msg = KpExtendedMethod.Tr("ARE_YOU_SURE_USE_TO_THIS_MONSTER") + " '" + monster.monster_name + "'?";
 			}
 			
-			KpMessageBox.Show(yn_box, _item.item_name, a_msg, UseItem);
+			KpMessageBox.Show(yn_box, _item.item_name, msg, UseItem);
 		}
 		Destroy(monster.gameObject);
 	}

@@ -306,16 +306,16 @@ public class DungeonBattleController : MonoBehaviour
 	{
 		float slot_pos_y = enemy_slot.GetComponent<Renderer>().bounds.center.y;
 		float enemy_hegiht = enemy.GetComponent<Renderer>().bounds.size.y;
-		float pos_1 = slot_pos_y + enemy_hegiht;
+		float enemy_top_y = slot_pos_y + enemy_hegiht;
 
 		float stat_box_height = enemy_stat_box.GetComponent<Renderer>().bounds.size.y;
-		float pos_2 = pos_1 + stat_box_height;
+		float stat_box_y = enemy_top_y + stat_box_height;
 
-		if(pos_2 > 2.34f)
-			pos_2 = 2.34f;
+		if(stat_box_y > 2.34f)
+			stat_box_y = 2.34f;
 
 		Vector3 pos = enemy_stat_box.transform.position;
-		pos.y = pos_2;
+		pos.y = stat_box_y;
 		enemy_stat_box.transform.position = pos;
 	}
 
@@ -512,12 +512,12 @@ public class DungeonBattleController : MonoBehaviour
 		}
 		else
 		{
-			int reward_gold_2 = enemy.level * 10;
-			int reward2_gold_3 = UnityEngine.Random.Range(load_dungeon_id * 10, load_dungeon_id * 25);
-			float reward_gold_4 = UnityEngine.Random.Range(0.8f, 1.2f);
-			reward_gold = (int)((reward_gold_2 + reward2_gold_3) * reward_gold_4);
+			int level_gold = enemy.level * 10;
+			int dungeon_gold = UnityEngine.Random.Range(load_dungeon_id * 10, load_dungeon_id * 25);
+			float gold_rate = UnityEngine.Random.Range(0.8f, 1.2f);
+			reward_gold = (int)((level_gold + dungeon_gold) * gold_rate);
 
-			print ("Non-boss mob reward : (" + reward_gold_2 + " + " + reward2_gold_3 + ") * " + reward_gold_4 + " = " + reward_gold);
+			print ("Non-boss mob reward : (" + level_gold + " + " + dungeon_gold + ") * " + gold_rate + " = " + reward_gold);
 		}
 
 		reward_gold_button.gameObject.SetActive(true);
@@ -897,10 +897,10 @@ public class DungeonBattleController : MonoBehaviour
 		Vector3 start_pos = player_slot.transform.position;
 		player.transform.position = new Vector3(start_pos.x - 2.0f, start_pos.y + KpHelper.GetHeight(player.gameObject) * 0.5f);
 		player.PlayFloat();
-		Vector3 pos1 = player.transform.position;
-		pos1.x = player_slot.transform.position.x;
-		pos1.z = -20;
-		HOTween.To(player.transform, 3.0f, new TweenParms().Prop("position", pos1));
+		Vector3 target_pos = player.transform.position;
+		target_pos.x = player_slot.transform.position.x;
+		target_pos.z = -20;
+		HOTween.To(player.transform, 3.0f, new TweenParms().Prop("position", target_pos));
 		
 		Vector3 title_pos = dungeon_title_box.transform.position;
 		title_pos.y = 2.0f;
@@ -942,10 +942,10 @@ public class DungeonBattleController : MonoBehaviour
 		
 		yield return new WaitForSeconds(0.5f);
 		
-		Vector3 pos1 = enemy.transform.position;
-		pos1.x = slot_pos.x;
-		pos1.y -= 1.5f;
-		HOTween.To(enemy.transform, 0.2f, new TweenParms().Prop("position", pos1).OnComplete(StartBattle));
+		Vector3 target_pos = enemy.transform.position;
+		target_pos.x = slot_pos.x;
+		target_pos.y -= 1.5f;
+		HOTween.To(enemy.transform, 0.2f, new TweenParms().Prop("position", target_pos).OnComplete(StartBattle));
 		cam.GetComponent<SimpleShake>().Play();
 		PlaySound(player_apprear_sound);
 		
@@ -1002,10 +1002,10 @@ public class DungeonBattleController : MonoBehaviour
 		
 		yield return new WaitForSeconds(0.5f);
 		
-		Vector3 pos1 = player.transform.position;
-		pos1.x = slot_pos.x;
-		pos1.y -= 1.5f;
-		HOTween.To(player.transform, 0.2f, new TweenParms().Prop("position", pos1));
+		Vector3 target_pos = player.transform.position;
+		target_pos.x = slot_pos.x;
+		target_pos.y -= 1.5f;
+		HOTween.To(player.transform, 0.2f, new TweenParms().Prop("position", target_pos));
 		cam.GetComponent<SimpleShake>().Play();
 		PlaySound(player_apprear_sound);
 		

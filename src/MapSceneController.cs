@@ -98,13 +98,13 @@ public class MapSceneController : MonoBehaviour {
 	void OnDungeonEnterButtonClick () {
 		dungeon_enter_box.gameObject.SetActive(false);
 
-		int require_disoject_level = (curr_dungeon_id-1) * 5;
+		int require_dungeon_level = (curr_dungeon_id-1) * 5;
 
 		if(pet.curr_hp <= 0) {
 			KpMessageBox.Show(ok_box,KpExtendedMethod.Tr("DUNGEON_" + curr_dungeon_id),KpExtendedMethod.Tr("REQUIRE_REVIVE_MSG"));
 		}
-		else if(pet.level < require_disoject_level) {
-			KpMessageBox.Show(ok_box,KpExtendedMethod.Tr("DUNGEON_" + curr_dungeon_id),KpExtendedMethod.Tr("REQUIRE_DUNGEON_LEVEL_MSG") + require_disoject_level);
+		else if(pet.level < require_dungeon_level) {
+			KpMessageBox.Show(ok_box,KpExtendedMethod.Tr("DUNGEON_" + curr_dungeon_id),KpExtendedMethod.Tr("REQUIRE_DUNGEON_LEVEL_MSG") + require_dungeon_level);
 		}
 		else if(GameDB.stamina < 1) {
 			KpMessageBox.Show(ok_box,KpExtendedMethod.Tr("DUNGEON_" + curr_dungeon_id),KpExtendedMethod.Tr("REQUIRE_STAMINA"));
@@ -117,8 +117,8 @@ public class MapSceneController : MonoBehaviour {
 	void GoDungeon() {
 		GameDB.stamina --;
 
-		string string_use = KpDB.ReadStaminaUseDateTimeString();
-		if(string_use == null || string_use.Length <= 0) KpDB.WriteStaminaUseDateTimeString(System.DateTime.Now);
+		string use_time_string = KpDB.ReadStaminaUseDateTimeString();
+		if(use_time_string == null || use_time_string.Length <= 0) KpDB.WriteStaminaUseDateTimeString(System.DateTime.Now);
 
 		global_info_bar.RefreshStamina ();
 

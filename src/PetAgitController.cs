@@ -190,10 +190,10 @@ public class PetAgitController : MonoBehaviour {
 			int monster_id = GameDB.ReadFromPetBox(i+1);
 			if(monster_id <= 0) continue;
 
-			string string_die = KpDB.ReadDieDateTimeString(monster_id,1);
-			if(string_die != null && string_die.Length > 0) {
+			string die_time_string = KpDB.ReadDieDateTimeString(monster_id,1);
+			if(die_time_string != null && die_time_string.Length > 0) {
 				
-				System.DateTime die_date_time = System.DateTime.Parse(string_die);
+				System.DateTime die_date_time = System.DateTime.Parse(die_time_string);
 				
 				float pass_second = (float)(System.DateTime.Now - die_date_time).TotalSeconds;
 				int wait_second = GameInfo.REVIVE_WAIT_MINUTE * 60;
@@ -211,10 +211,10 @@ public class PetAgitController : MonoBehaviour {
 		Monster curr_pet = pet;
 		bool is_wait_done = false;
 		
-		string string_die = KpDB.ReadDieDateTimeString(pet.monster_id,1);
+		string die_time_string = KpDB.ReadDieDateTimeString(pet.monster_id,1);
 		
-		if(string_die != null && string_die.Length > 0) {
-			System.DateTime die_date_time = System.DateTime.Parse(string_die);
+		if(die_time_string != null && die_time_string.Length > 0) {
+			System.DateTime die_date_time = System.DateTime.Parse(die_time_string);
 			
 			int remain_second = 0;
 			float pass_second = 0;
