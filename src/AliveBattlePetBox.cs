@@ -195,7 +195,7 @@ public class AliveBattlePetBox : MonoBehaviour
 			Destroy(monster.gameObject);
 		}
 
-		monster = (Instantiate(item) as GameObject).GetComponent<Monster>();
+		monster = Instantiate(item).GetComponent<Monster>();
 		KpHelper.SetTransformContanierItem(monster_container, monster.gameObject, 0.9f);
 		
 		battle_type_icon.SetIcon(monster.battle_type);

@@ -194,7 +194,7 @@ public class AttendChecker : MonoBehaviour
 				
 				attend_check_box.SetActive(false);
 				
-				GameObject obj = (Instantiate(quest_reward_box.gameObject) as GameObject);
+				GameObject obj = Instantiate(quest_reward_box.gameObject);
 				QuestRewardBox reward_box = obj.GetComponent<QuestRewardBox>();
 				reward_box.GiveQuestEggsIfQuestSuccess(new int[] { 5 });
 			}

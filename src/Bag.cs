@@ -229,7 +229,7 @@ public class Bag : MonoBehaviour
 			}
 			else if (bag_item.bag_item_type == BagItem.BagItemType.EGG)
 			{
-				TamagoBox tb = (Instantiate(tamago_box.gameObject) as GameObject).GetComponent<TamagoBox>();
+				TamagoBox tb = Instantiate(tamago_box.gameObject).GetComponent<TamagoBox>();
 				tb.Load(bag_item.egg.egg_id);
 				tb.bag = this;
 			}
@@ -311,7 +311,7 @@ public class Bag : MonoBehaviour
 		{
 			Destroy(bag_item.gameObject);
 		}
-		bag_item = (Instantiate(item.gameObject) as GameObject).GetComponent<BagItem>();
+		bag_item = Instantiate(item.gameObject).GetComponent<BagItem>();
 		KpHelper.SetTransformContanierItem(item_container, bag_item.gameObject, 0.95f);
 		item_count_text.text = "x" + bag_item.remain_count;
 		item_count_text.Commit();

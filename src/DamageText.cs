@@ -35,13 +35,13 @@ public class DamageText : MonoBehaviour
 	
 	public static void Play(DamageText prefab, GameObject target, string damage)
 	{
-		DamageText dt = (Instantiate(prefab.gameObject) as GameObject).GetComponent<DamageText>();
+		DamageText dt = Instantiate(prefab.gameObject).GetComponent<DamageText>();
 		dt.Play(target, damage);
 	}
 	
 	public static void PlayBattleTypeJudge(DamageText prefab, GameObject target, string damage, Monster.BattleType battle_type, string judge_msg, Color color)
 	{
-		DamageText dt = (Instantiate(prefab.gameObject) as GameObject).GetComponent<DamageText>();
+		DamageText dt = Instantiate(prefab.gameObject).GetComponent<DamageText>();
 		
 		dt.option_battle_type_icon.SetIcon(battle_type);
 		

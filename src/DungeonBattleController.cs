@@ -219,7 +219,7 @@ public class DungeonBattleController : MonoBehaviour
 		RefreshTopInforBar();
 		LoadPet();
 
-		GameObject new_quest_reward_box = (GameObject)Instantiate(quest_reward_box.gameObject);
+		GameObject new_quest_reward_box = Instantiate(quest_reward_box.gameObject);
 		new_quest_reward_box.GetComponent<QuestRewardBox>().GiveQuestEggsIfQuestSuccess(new int[] { 1 });
 		PlayExplore();
 	}
@@ -451,7 +451,7 @@ public class DungeonBattleController : MonoBehaviour
 
 		if(skill.power_rank == Skill.PowerRank.STRONG)
 			msg += "STRONG_MSG_";		
-		else if((int)skill.power_rank >= 1)
+		else if(skill.power_rank >= Skill.PowerRank.NORMAL)
 			msg += "NORMAL_MSG_";
 		else
 			msg += "WEAK_MSG_";
@@ -560,7 +560,7 @@ public class DungeonBattleController : MonoBehaviour
 			boss_kill_count_for_quest_3 ++;
 		}
 
-		GameObject new_quest_reward_box = (GameObject)Instantiate(quest_reward_box.gameObject);
+		GameObject new_quest_reward_box = Instantiate(quest_reward_box.gameObject);
 		new_quest_reward_box.GetComponent<QuestRewardBox>().GiveQuestEggsIfQuestSuccess(new int[] { 2, 3, 4 });
 
 		win_count ++;
@@ -620,9 +620,7 @@ public class DungeonBattleController : MonoBehaviour
 
 	private int GetRandomRewardGiftId()
 	{
-		int id = 0;
-		id = UnityEngine.Random.Range(1, GameInfo.TOTAL_GIFT_COUNT + 1);
-		return id;
+		return UnityEngine.Random.Range(1, GameInfo.TOTAL_GIFT_COUNT + 1);
 	}
 
 	private void OnButtonClick(tk2dUIItem button)
@@ -645,13 +643,13 @@ public class DungeonBattleController : MonoBehaviour
 		}
 		else if(button == bag_button)
 		{
-			temp_bag = ((GameObject)Instantiate(bag.gameObject)).GetComponent<Bag>();
+			temp_bag = Instantiate(bag.gameObject).GetComponent<Bag>();
 			temp_bag.on_item_use = OnItemUse;
 			temp_bag.on_item_anim_done = OnItemAnimationPlayDone;
 		}
 		else if(button == change_button)
 		{
-			AliveBattlePetBox new_alive_pet_box = ((GameObject)Instantiate(alive_pet_box.gameObject)).GetComponent<AliveBattlePetBox>();
+			AliveBattlePetBox new_alive_pet_box = Instantiate(alive_pet_box.gameObject).GetComponent<AliveBattlePetBox>();
 			new_alive_pet_box.on_monster_click = OnPetChange;	
 		}
 	}
@@ -1012,7 +1010,7 @@ public class DungeonBattleController : MonoBehaviour
 		StartCoroutine(_PlayBattleTypeJudge());
 	}
 	
-	private void GiveGiftItem(UnityEngine.Advertisements.ShowResult result)
+	private void GiveGiftItem(ShowResult result)
 	{
 		if (result == ShowResult.Finished)
 		{

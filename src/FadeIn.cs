@@ -6,7 +6,7 @@ public class FadeIn : MonoBehaviour {
 	public bool playOnAwake = true;
 	public float addAlpha = 0.007f;
 	
-	private FadeIn.Callback callback;
+	private Callback callback;
 	
 	void Start () {
 		if(playOnAwake) Play();
@@ -37,7 +37,7 @@ public class FadeIn : MonoBehaviour {
 		if(callback != null) callback();
 	}
 	
-	public void SetCallback (FadeIn.Callback call) {
+	public void SetCallback (Callback call) {
 		callback = call;
 	}
 	

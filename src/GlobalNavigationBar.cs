@@ -15,7 +15,7 @@ public class GlobalNavigationBar : MonoBehaviour {
 	}
 
 	void OnButtonClick (tk2dUIItem item) {
-		Bag bag = (Instantiate(bag_prefab.gameObject) as GameObject).GetComponent<Bag>();
+		Bag bag = Instantiate(bag_prefab.gameObject).GetComponent<Bag>();
 		bag.global_info_bar = GameObject.FindWithTag("GIB").GetComponent<GlobalInformationBar>();
 		bag.on_item_use = OnItemUse;
 	}

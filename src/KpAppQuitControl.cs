@@ -15,7 +15,7 @@ public class KpAppQuitControl : MonoBehaviour {
 	}
 
 	private void ShowQuitMessageBox(){
-		KpMessageBox message = (KpMessageBox)Instantiate (quitMessageBox);
+		KpMessageBox message = Instantiate (quitMessageBox);
 		message.do_not_hide_on_ok = false;
 		message.on_ok = Quit;
 		message.on_no = Handle_OnQuitBoxClosed;

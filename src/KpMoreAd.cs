@@ -15,9 +15,9 @@ public class KpMoreAd : MonoBehaviour {
 	public tk2dBaseSprite appImage;
 	public tk2dUIItem button;
 
-	public KpMoreAd.AppInfo[] appInformations;
+	public AppInfo[] appInformations;
 
-	private KpMoreAd.AppInfo currApp;
+	private AppInfo currApp;
 	// Use this for initialization
 	void OnEnable () {
 		button.OnClick += OnClick;

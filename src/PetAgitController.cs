@@ -153,7 +153,7 @@ public class PetAgitController : MonoBehaviour {
 			
 			new_slot_obj.GetComponent<MonsterSlot>().slot.on_click = OnPetClick;
 			
-			slot_obj_list.Add(new_slot_obj.gameObject);
+			slot_obj_list.Add(new_slot_obj);
 		}
 		
 		pet_box_scroll.ContentLength = pet_box_scroll.MeasureContentLength();
