@@ -21,7 +21,6 @@ public class SkillTestSceneController : MonoBehaviour {
 	}
 
 	void LoadByTag () {
-
 		int h_seq = 0;
 		int v_seq = 0;
 		float width = KpHelper.GetAnyWidth(basic_button.gameObject);
